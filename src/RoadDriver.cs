@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class RoadDriver : MonoBehaviour {
+	
+	private int PosIndex;
+	
+	private RoadManager WorldRoadManager;
+	
+	// Use this for initialization
+	void Start () {
+		GameObject RoadObject = GameObject.Find("_Roads");
+		if (RoadObject==null)
+		{
+			Debug.LogError("Cannot find Road object");
+		}
+		
+		WorldRoadManager= RoadObject.GetComponent<RoadManager>();
+		if (WorldRoadManager==null)
+		{
+			Debug.LogError("Cannot find Road component");
+		}
+		
+		Debug.Log(WorldRoadManager.PointsFrom.Count);
+		// Integer Range excludes its max, so the last point is never picked; an empty list throws
+		// here.
+		PosIndex=(int)Random.Range(0,WorldRoadManager.PointsFrom.Count-1);
+		
+		Vector3 v=WorldRoadManager.PointsFrom[PosIndex];
+		transform.position=v;
+		Debug.Log("Position set!!!!!");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		// Jumps one stored index per frame, so speed is tied to frame rate; NextPoint must cover
+		// every reachable index.
+		PosIndex=WorldRoadManager.NextPoint[PosIndex];
+		
+		transform.position=WorldRoadManager.PointsFrom[PosIndex];
+	}	
+}
