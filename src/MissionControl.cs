@@ -1322,6 +1322,7 @@ public class MissionControl : MonoBehaviour {
 					{
 						if (CopCar.Cars[i].EnemyMode > 0) Cnt = Cnt + CopCar.Cars[i].Health.ToString("0") + "% ";
 					}
+					GUI.Label(new Rect(3, y, 500, 100), Cnt, BigTextStyle);
 					y = y + FontOffset;
 				}
 			}

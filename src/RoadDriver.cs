@@ -33,9 +33,8 @@ public class RoadDriver : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Jumps one stored index per frame, so speed is tied to frame rate; NextPoint must cover
-		// every reachable index.
-		PosIndex=WorldRoadManager.NextPoint[PosIndex];
+		// Jumps to one of the point's links per frame, so speed is tied to frame rate.
+		PosIndex=WorldRoadManager.NextPointIndex[PosIndex*4+Random.Range(0,WorldRoadManager.NextPointCount[PosIndex])];
 		
 		transform.position=WorldRoadManager.PointsFrom[PosIndex];
 	}	

@@ -29,7 +29,7 @@ public class RoadManager : MonoBehaviour {
 	// Use this for initialization
 	public void Start () {
 		
-        // Start only empties the lists; StartManager must be called separately to load links.
+        // Start empties the lists, then loads the road with StartManager.
         PointsFrom.Clear();
 	    PointsTo.Clear();
 	    PointsType.Clear();
@@ -43,6 +43,7 @@ public class RoadManager : MonoBehaviour {
 		CenterNodes.Clear();
 		LeftNodes.Clear();
 	    RightNodes.Clear();
+		StartManager();
 	}
 	
 	public void StartManager () {
@@ -59,7 +60,7 @@ public class RoadManager : MonoBehaviour {
 		StreamReader inp;
 	    inp = new StreamReader(Application.dataPath+"/Resources/"+FileName);
 		// File format: point count, then per point a link count followed by exactly four link
-		// indices, one number per line.
+		// indices, then per point its x, y and z, one number per line.
 		Points=int.Parse(inp.ReadLine());
 		Debug.Log("Loading points from file="+FileName+" Points="+Points);
 		// Four slots per point: links for point i live at i*4..i*4+3, with NextPointCount[i]
@@ -75,6 +76,10 @@ public class RoadManager : MonoBehaviour {
 		NextPointIndex[i*4+1]=int.Parse(inp.ReadLine());
 		NextPointIndex[i*4+2]=int.Parse(inp.ReadLine());
 		NextPointIndex[i*4+3]=int.Parse(inp.ReadLine());
+		};
+		for (int i=0;i<Points;i++)
+        {
+		PointsFrom.Add(new Vector3(float.Parse(inp.ReadLine()),float.Parse(inp.ReadLine()),float.Parse(inp.ReadLine())));
 		};
 		
 		inp.Close();
@@ -95,6 +100,10 @@ public class RoadManager : MonoBehaviour {
 		NextPointIndex[i*4+1]=int.Parse(inp.ReadLine());
 		NextPointIndex[i*4+2]=int.Parse(inp.ReadLine());
 		NextPointIndex[i*4+3]=int.Parse(inp.ReadLine());
+		};
+		for (int i=0;i<Points;i++)
+        {
+		PointsFrom.Add(new Vector3(float.Parse(inp.ReadLine()),float.Parse(inp.ReadLine()),float.Parse(inp.ReadLine())));
 		};
 		
 		inp.Close();
