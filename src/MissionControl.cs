@@ -1053,6 +1053,23 @@ public class MissionControl : MonoBehaviour {
 			SetCamera ("Driver View");
 		}	
 		
+		// The GameObject's own name is used as an inbox. A name other than "_Main" is taken as a
+		// command: "Menu" acts as a back press, and any other text is shown as a message. The name
+		// is then reset to "_Main" so each message is handled once.
+		if (name != "_Main") 
+		{
+			if (name == "Menu")
+			{
+				BackPress = true;
+			} 
+			else 
+			{
+				MissionDescription = name;
+				MessageTime = GameTime + 2 + (int)(MissionDescription.Length / 20);
+			}
+			name = "_Main";
+		}
+		
 		if (MissionStatus == 0)
 		// PAUSE
 		if (Input.GetKeyDown(KeyCode.Escape)||((OldBackPress == false)&&(BackPress == true)))
@@ -1077,23 +1094,6 @@ public class MissionControl : MonoBehaviour {
 				if (SoundStatus == 1) AudioListener.volume = 1.0f;
 			}
 		}
-		// The GameObject's own name is used as an inbox. A name other than "_Main" is taken as a
-		// command: "Menu" acts as a back press, and any other text is shown as a message. The name
-		// is then reset to "_Main" so each message is handled once.
-		if (name != "_Main") 
-		{
-			if (name == "Menu")
-			{
-				BackPress = true;
-			} 
-			else 
-			{
-				MissionDescription = name;
-				MessageTime = GameTime + 2 + (int)(MissionDescription.Length / 20);
-			}
-			name = "_Main";
-		}
-		
 		// The transform's scale is used as a data channel: x = MissionStatus, y = MenuIndex, z =
 		// MissionCurrentValue. Anything that reads this object's scale gets these three values, so
 		// the order of the components must stay as it is.

@@ -274,6 +274,10 @@ public class HudTests : GameTest
 		Find("_Main").name = "Hello";
 		Frames(1);
 		Assert.Equal("Hello", Mission.MissionDescription);
+		Find("_Main").name = "Menu";
+		Frames(1);
+		Assert.Equal(1, Mission.MenuIndex);
+		Assert.Equal(new Vector3(0, 1, 0), Find("_Main").transform.localScale);
 	}
 
 	[Fact]
