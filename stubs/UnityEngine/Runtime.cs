@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
-        public static float time { get { return (float)now; } }
         public static float timeSinceLevelLoad { get { return (float)(now - levelLoadedAt); } }
         internal static double timeAsDouble { get { return now; } }
 
@@ -71,8 +70,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !heldBefore.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && heldBefore.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
@@ -95,7 +92,7 @@ namespace UnityEngine
         public static float dpi { get; set; } = 96;
     }
 
-    public enum RuntimePlatform { WindowsEditor, LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { WindowsEditor, LinuxPlayer }
 
     public static class Application
     {
