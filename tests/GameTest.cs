@@ -31,6 +31,7 @@ public abstract class GameTest
 		foreach (var pref in prefs) PlayerPrefs.SetInt(pref.key, pref.value);
 		Input.touches = new Touch[0];
 		Input.SetAxis("Vertical", 0);
+		Time.timeScale = 1;
 		EngineHost.Errors.Clear();
 		SceneManager.LoadScene(scene);
 	}
