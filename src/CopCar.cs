@@ -48,8 +48,8 @@ public class CopCar : MonoBehaviour
 		if (MainMissionControl == null) return;
 		Vector3 PlayerPos = MainMissionControl.PlayerPos;
 
-		// The first car of the list works out the shared values once a frame.
-		Cars.RemoveAll(car => car == null);
+		// The first car of the list works out the shared values once a frame; Start has removed
+		// the cars of the level before.
 		if (Cars[0] == this) UpdateNearest(PlayerPos);
 
 		// While wanted, police cars drive toward the player on the ground plane.

@@ -36,6 +36,14 @@ public abstract class GameTest
 		SceneManager.LoadScene(scene);
 	}
 
+	// The level after its first frame, when every Start has run.
+	protected static MissionControl Started()
+	{
+		Load("Game01_Level01");
+		Frames(1);
+		return Mission;
+	}
+
 	protected static void Frames(int n)
 	{
 		for (int i = 0; i < n; i++) EngineHost.RunFrame();

@@ -65,13 +65,6 @@ public class MissionStartTests : GameTest
 
 public class CheckpointTests : GameTest
 {
-	static MissionControl Started()
-	{
-		Load("Game01_Level01");
-		Frames(1);
-		return Mission;
-	}
-
 	static bool Shown(string checkpoint) { return Find(checkpoint).GetComponent<Renderer>().enabled; }
 
 	[Fact]
@@ -149,13 +142,6 @@ public class CheckpointTests : GameTest
 
 public class ResultTests : GameTest
 {
-	static MissionControl Started()
-	{
-		Load("Game01_Level01");
-		Frames(1);
-		return Mission;
-	}
-
 	[Theory]
 	[InlineData(0, 5)]
 	[InlineData(7, 7)]
@@ -298,8 +284,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void Hud_WarnsWhenApproachingTheTarget()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Mission.ShowMessage(string.Empty, -1);
 		Find("Truck").transform.position = new Vector3(0, 0, 45);
 		Frames(1);
@@ -330,8 +315,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void Menu_RestartReloadsTheLevelAndMenuLeavesIt()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Key(KeyCode.Escape);
 		Click(512, 367);
 		MissionControl before = Mission;
@@ -347,8 +331,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void Menu_ResumeGoesOnAndQuitEndsTheGame()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Key(KeyCode.Escape);
 		Click(256, 367);
 		Assert.Equal(0, Mission.MenuIndex);
@@ -369,8 +352,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void Menu_AfterSuccessOffersNext()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Mission.FinalizeLevel();
 		Frames(1);
 		Assert.True(Drawn("Mission 0 Level  0 completed!"));

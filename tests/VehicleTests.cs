@@ -11,8 +11,7 @@ public class VehicleInputTests : GameTest
 	[Fact]
 	public void TouchButtons_DriveSteerAndBrakeTheTruck()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Touch("_TouchPadAccelerate");
 		Frames(50);
 		Assert.Equal(1, Truck.throttleInput);
@@ -37,8 +36,7 @@ public class VehicleInputTests : GameTest
 	[InlineData(-5f, 1f, 0f, 1f)]
 	public void Axis_GivesThrottleBrakeOrReverseBySpeed(float speed, float axis, float throttle, float brake)
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Truck.speed = speed;
 		Input.SetAxis("Vertical", axis);
 		Frames(1);
@@ -49,8 +47,7 @@ public class VehicleInputTests : GameTest
 	[Fact]
 	public void ControlKey_ReversesWhenNotContinuous()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Find("Truck").GetComponent<VehicleStandardInput>().continuousForwardAndReverse = false;
 		Input.SetAxis("Vertical", -1);
 		Frames(1);
@@ -64,8 +61,7 @@ public class VehicleInputTests : GameTest
 	[Fact]
 	public void MirrorButton_TogglesBothMirrorsOncePerPress()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Touch("_TouchPadMirror");
 		Frames(5);
 		Assert.True(Find("MirrorL-Cam").activeSelf && Find("MirrorR-Cam").activeSelf);
@@ -98,8 +94,7 @@ public class VehicleInputTests : GameTest
 	[Fact]
 	public void PlayerPositionAndHeading_ReachTheMission()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Find("Truck").transform.position = new Vector3(10, 0, 20);
 		Find("Truck").transform.rotation = Quaternion.Euler(0, 90, 0);
 		Frames(1);
@@ -124,8 +119,7 @@ public class CollisionTests : GameTest
 	[Fact]
 	public void EnemyCollision_HurtsTheEnemyFromBothSides()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Mission.SetEnemyHealth(100);
 		EngineHost.Collide(Find("Truck"), Find("EnemyCar"), 10);
 		// PlayerDamage takes 10 * 6, EnemyDamage 10 * 2, each times the damage factor 0.05.
@@ -136,8 +130,7 @@ public class CollisionTests : GameTest
 	[Fact]
 	public void NegativeHit_CountsOncePerObject()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Mission.MissionAllowedNegativeValue = 3;
 		EngineHost.Collide(Find("Truck"), Find("Cone"), 5);
 		EngineHost.Collide(Find("Truck"), Find("Cone"), 5);
@@ -147,8 +140,7 @@ public class CollisionTests : GameTest
 	[Fact]
 	public void Cargo_IsReleasedOnlyByAnUntaggedObject()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		GameObject cargo = Find("Cargo");
 		EngineHost.Collide(cargo, Find("Truck"), 5);
 		Assert.NotNull(cargo.transform.parent);

@@ -10,8 +10,7 @@ public class WorldObjectTests : GameTest
 	[Fact]
 	public void Traffic_JumpsAheadOfThePlayerOntoALane()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Find("Truck").transform.position = new Vector3(200, 0, 0);
 		Frames(2);
 		Transform car = Find("TrafficCar").transform;
@@ -23,8 +22,7 @@ public class WorldObjectTests : GameTest
 	[Fact]
 	public void Platform_SlidesAndGravity_FollowsTheTilt()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		float x = Find("Platform").transform.position.x;
 		Input.acceleration = new Vector3(0.5f, 1, 0);
 		try { Frames(10); } finally { Input.acceleration = Vector3.zero; }
@@ -35,8 +33,7 @@ public class WorldObjectTests : GameTest
 	[Fact]
 	public void SireneButton_TogglesTheSoundAndThePulsingLights()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		AudioSource siren = Find("Truck").GetComponent<AudioSource>();
 		Transform light = Find("RotationLight").transform;
 		Touch("_SireneButton");
@@ -73,8 +70,7 @@ public class WorldObjectTests : GameTest
 	[Fact]
 	public void RoadCar_FollowsTheLinksAndTakesBothWaysAtTheFork()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		RoadManager roads = Find("_Roads").GetComponent<RoadManager>();
 		Assert.Equal(10, roads.PointsFrom.Count);
 		int at = roads.PointsFrom.IndexOf(Find("RoadCar").transform.position);
@@ -96,8 +92,7 @@ public class PoliceTests : GameTest
 	[Fact]
 	public void Police_ChaseAfterABankRobberyAndMustBeLostBeforeTheGetaway()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		MissionControl m = Mission;
 		Assert.Equal(1, m.OnCheckpoint(1, "Bank", 2, false));
 		Assert.Equal(1, CopCar.WantedLevel);
@@ -116,8 +111,7 @@ public class PoliceTests : GameTest
 	[Fact]
 	public void NearestEnemy_IsTheTargetWithoutCheckpoints()
 	{
-		Load("Game01_Level01");
-		Frames(1);
+		Started();
 		Load("Game01_Level01");
 		Mission.Checkpoints = new GameObject[0];
 		Frames(12);

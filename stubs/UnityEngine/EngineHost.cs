@@ -95,7 +95,7 @@ namespace UnityEngine
             return SceneManager.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components).ToList();
         }
 
-        static bool Runs(MonoBehaviour m) { return m.enabled && m.started && !m.destroyed; }
+        static bool Runs(MonoBehaviour m) { return m.enabled && m.started; }
 
         static void StartNewComponents()
         {
