@@ -64,6 +64,15 @@ public class CopCar : MonoBehaviour
 		}
 	}
 
+	// An enemy car loses health by the rule EnemyDamage applies to the mission: twice the impact
+	// speed, scaled by the mission's damage factor. Police cars take no damage.
+	void OnCollisionEnter(Collision collision)
+	{
+		if ((EnemyMode == 0) || (MainMissionControl == null)) return;
+		Health = Health - collision.relativeVelocity.magnitude * 2 * MainMissionControl.DamageFactor;
+		if (Health < 0) Health = 0;
+	}
+
 	static void UpdateNearest(Vector3 PlayerPos)
 	{
 		NearestCop = 100000;

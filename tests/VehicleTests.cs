@@ -125,6 +125,13 @@ public class CollisionTests : GameTest
 		// PlayerDamage takes 10 * 6, EnemyDamage 10 * 2, each times the damage factor 0.05.
 		Assert.Equal(96, Mission.EnemyHealthX, 3);
 		Assert.Equal(100, Mission.Health);
+		// The enemy car itself loses 10 * 2 * 0.05, shown in its HUD row; a police car loses none.
+		Assert.Equal(99, Find("EnemyCar").GetComponent<CopCar>().Health, 3);
+		EngineHost.Collide(Find("Truck"), Find("PoliceCar"), 10);
+		Assert.Equal(100, Find("PoliceCar").GetComponent<CopCar>().Health);
+		Mission.ShowMessage("Go", 0);
+		Frames(1);
+		Assert.True(Drawn("Enemy health: 99% "));
 	}
 
 	[Fact]
