@@ -84,7 +84,8 @@ public class WorldGenerator : MonoBehaviour {
     /// </summary>
     public void LoadCellSourceByIndex(int index) {
         TextAsset textAsset = (TextAsset)Resources.Load("Cells/Cell" + index.ToString("0000"), typeof(TextAsset));
-        if (textAsset == null) { Debug.LogError("Cannot find cell " + index); return; }
+        // A missing file still gives the default one-cell size, so the editor goes on.
+        if (textAsset == null) { Debug.LogError("Cannot find cell " + index); CellSource[index] = new CellSourceData(); return; }
         CellSourceData cell = new CellSourceData();
         using (StringReader sr = new StringReader(textAsset.text)) {
             string line;

@@ -169,6 +169,21 @@ public class EditorTests : GameTest
 	}
 
 	[Fact]
+	public void PickingACellWithoutAFile_GivesAOneCellTemplate()
+	{
+		Load("Editor");
+		// Clicks count from the 31st frame after Start sets the template.
+		Frames(32);
+		Find("_Scene").GetComponent<WorldGenerator>().SetCell(5, 5, 1234, 0);
+		Input.SetKey(KeyCode.LeftShift, true);
+		try { Click(640, 360); } finally { Input.SetKey(KeyCode.LeftShift, false); }
+		EditorCamera editor = Find("_EditorCamera").GetComponent<EditorCamera>();
+		Assert.Equal(1234, editor.TemplateIndex);
+		Assert.Equal(1, editor.TemplateSizeX);
+		Assert.Equal(1, editor.TemplateSizeZ);
+	}
+
+	[Fact]
 	public void RotateCell_WrapsWithinFourSteps()
 	{
 		Load("Editor");
