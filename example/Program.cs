@@ -12,7 +12,7 @@ public static class Program
 {
 	static bool quit;
 
-	const string Usage = "commands: load NAME | frames N | key K | hold K | release K | axis NAME VALUE | tilt X Y Z | touch X Y | untouch"
+	const string Usage = "commands: load NAME | screen W H | frames N | key K | hold K | release K | axis NAME VALUE | tilt X Y Z | touch X Y | untouch"
 		+ " | mouse X Y | click X Y | collide A B SPEED | call OBJ METHOD ARGS | set OBJ FIELD VALUE | show OBJ | pref KEY VALUE | gui | quit";
 
 	public static void Main(string[] args)
@@ -42,6 +42,7 @@ public static class Program
 		switch (w[0])
 		{
 			case "load": SceneManager.LoadScene(rest); break;
+			case "screen": Screen.width = int.Parse(w[1]); Screen.height = int.Parse(w[2]); break;
 			case "frames": Frames(int.Parse(w[1])); break;
 			case "key":
 				Input.SetKey(Input.ParseKey(rest), true);
@@ -49,12 +50,12 @@ public static class Program
 				Input.SetKey(Input.ParseKey(rest), false);
 				Frames(1);
 				break;
-			case "hold": Input.SetKey(Input.ParseKey(rest), true); break;
-			case "release": Input.SetKey(Input.ParseKey(rest), false); break;
+			case "hold": Hold(rest, true); break;
+			case "release": Hold(rest, false); break;
 			// The axis name may hold spaces ("Mouse X"): the value is the last word.
 			case "axis": Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), F(w[w.Length - 1])); break;
 			case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
-			case "touch": Input.touches = new[] { new Touch { position = new Vector2(F(w[1]), F(w[2])) } }; break;
+			case "touch": Input.touches = Input.touches.Append(new Touch { fingerId = Input.touches.Length, position = new Vector2(F(w[1]), F(w[2])) }).ToArray(); break;
 			case "untouch": Input.touches = new Touch[0]; break;
 			case "mouse": Input.mousePosition = new Vector3(F(w[1]), F(w[2]), 0); break;
 			case "click":
@@ -79,6 +80,13 @@ public static class Program
 			case "quit": quit = true; break;
 			default: Console.WriteLine(Usage); break;
 		}
+	}
+
+	// Mouse0, Mouse1 and Mouse2 are the mouse buttons, as Unity names them; any other name is a key.
+	static void Hold(string name, bool down)
+	{
+		if (name.StartsWith("Mouse") && int.TryParse(name.Substring(5), out int button)) Input.SetMouseButton(button, down);
+		else Input.SetKey(Input.ParseKey(name), down);
 	}
 
 	// Object names may hold spaces ("Driver View"): the longest run of words that names one wins.

@@ -44,6 +44,8 @@ public static class Scenes
 		mission.SeaLevel = -10;
 		mission.MissionDescription = "Drive through the three checkpoints";
 		mission.texture = (Texture2D)Resources.Load("Textures/back");
+		// Blank placeholder fonts for narrow, middle and wide screens.
+		mission.GuiFontSize = new[] { new Font { name = "FontSmall" }, new Font { name = "FontMedium" }, new Font { name = "FontLarge" } };
 
 		GameObject cam = Make("_MainCamera", 0, 5, -12);
 		cam.tag = "MainCamera";
