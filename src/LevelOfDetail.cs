@@ -31,10 +31,9 @@ public class LevelOfDetail : MonoBehaviour {
 		Transform[] myTransforms = gameObject.GetComponentsInChildren<Transform>();
 		if (myTransforms != null) {
 			foreach (Transform t in myTransforms) {
-		   		if (t != null) {
+		   		// Only transforms with a MeshFilter are kept, so an empty grouping parent is skipped.
+		   		if (t != null && t.GetComponent(typeof(MeshFilter)) != null) {
 					MeshTransform.Add(t as Transform);
-					// Every child transform, including the root, must have a MeshFilter or this
-					// throws.
 					MeshList.Add((t.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
 				}
 			}

@@ -60,11 +60,17 @@ public class WorldObjectTests : GameTest
 	public void LevelOfDetail_DropsTheMeshesFarAwayAndRestoresThem()
 	{
 		Load("Game01_Level01");
+		// An empty grouping parent, with no MeshFilter, between the building and one part.
+		GameObject group = new GameObject("Group");
+		group.transform.parent = Find("Building").transform;
+		Find("BuildingPart2").transform.parent = group.transform;
 		Frames(55);
 		Assert.Null(Find("BuildingPart1").GetComponent<MeshFilter>().mesh);
+		Assert.Null(Find("BuildingPart2").GetComponent<MeshFilter>().mesh);
 		Find("Truck").transform.position = new Vector3(0, 0, 380);
 		Frames(55);
 		Assert.NotNull(Find("BuildingPart1").GetComponent<MeshFilter>().mesh);
+		Assert.NotNull(Find("BuildingPart2").GetComponent<MeshFilter>().mesh);
 	}
 
 	[Fact]
