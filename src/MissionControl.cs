@@ -53,6 +53,8 @@ public class MissionControl : MonoBehaviour {
 	void UpdateSoundLevel()
 	{
 		SoundActive = GetBool ("SoundActive",true);
+		// Resuming from the pause menu sets the volume from SoundStatus, so it follows the setting.
+		SoundStatus = SoundActive ? 1 : 0;
 		Debug.Log ("Sound active: " + SoundActive.ToString ());
 		if (!SoundActive) 
 			AudioListener.volume = 0.0f;

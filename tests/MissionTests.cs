@@ -309,6 +309,12 @@ public class HudTests : GameTest
 		Touch("_TouchPadBack");
 		Frames(3);
 		Assert.Equal(1, Mission.MenuIndex);
+		// With sound off in the settings, resuming keeps the listener muted.
+		Load("Game01_Level01", ("SoundActive", 0));
+		Frames(12);
+		Key(KeyCode.Escape);
+		Key(KeyCode.Escape);
+		Assert.Equal(0, AudioListener.volume);
 	}
 
 	// Button centres at 1280x720, from the bottom-left: Resume 256, Restart 512, Menu 768, Quit 1024.
