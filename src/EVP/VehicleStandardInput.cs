@@ -213,10 +213,11 @@ namespace EVP
             LeftMirror = GameObject.Find("MirrorL-Cam");
             RightMirror = GameObject.Find("MirrorR-Cam");
             // MirrorState 0 means both mirror cameras are hidden; the mirror button toggles
-            // between 0 and 1.
+            // between 0 and 1. Find returns null for a mirror that is absent or already hidden, as
+            // for a second vehicle after the first one hid them.
             MirrorState = 0;
-            LeftMirror.SetActive(false);
-            RightMirror.SetActive(false);
+            if (LeftMirror != null) LeftMirror.SetActive(false);
+            if (RightMirror != null) RightMirror.SetActive(false);
         }
 
         /// <summary>
@@ -730,31 +731,32 @@ namespace EVP
             }
 
 
-            if (fireTouchCamL1.GetComponent<Joystick>().IsPressed())
+            // The camera buttons are made even without MissionManager, so each press checks for it.
+            if (MissionManager != null && fireTouchCamL1.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetCamera("CamL1");
             }
-            if (fireTouchCamL2.GetComponent<Joystick>().IsPressed())
+            if (MissionManager != null && fireTouchCamL2.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetCamera("CamL2");
             }
 
-            if (fireTouchCamC1.GetComponent<Joystick>().IsPressed())
+            if (MissionManager != null && fireTouchCamC1.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetCamera("CamC1");
             }
 
-            if (fireTouchCamC2.GetComponent<Joystick>().IsPressed())
+            if (MissionManager != null && fireTouchCamC2.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetFollowCamera();
             }
 
-            if (fireTouchCamR1.GetComponent<Joystick>().IsPressed())
+            if (MissionManager != null && fireTouchCamR1.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetCamera("CamR1");
             }
 
-            if (fireTouchCamR2.GetComponent<Joystick>().IsPressed())
+            if (MissionManager != null && fireTouchCamR2.GetComponent<Joystick>().IsPressed())
             {
                 MissionManager.SetCamera("CamR2");
             }
@@ -766,13 +768,13 @@ namespace EVP
                 if (MirrorState == 1)
                 {
                     MirrorState = 0;
-                    LeftMirror.SetActive(false);
-                    RightMirror.SetActive(false);
+                    if (LeftMirror != null) LeftMirror.SetActive(false);
+                    if (RightMirror != null) RightMirror.SetActive(false);
                 }else
                 {
                     MirrorState = 1;
-                    LeftMirror.SetActive(true);
-                    RightMirror.SetActive(true);
+                    if (LeftMirror != null) LeftMirror.SetActive(true);
+                    if (RightMirror != null) RightMirror.SetActive(true);
                 }
             }
 
