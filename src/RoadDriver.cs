@@ -21,9 +21,8 @@ public class RoadDriver : MonoBehaviour {
 		}
 		
 		Debug.Log(WorldRoadManager.PointsFrom.Count);
-		// Integer Range excludes its max, so the last point is never picked; an empty list throws
-		// here.
-		PosIndex=(int)Random.Range(0,WorldRoadManager.PointsFrom.Count-1);
+		// Integer Range excludes its max, so every point can be picked; an empty list throws here.
+		PosIndex=(int)Random.Range(0,WorldRoadManager.PointsFrom.Count);
 		
 		Vector3 v=WorldRoadManager.PointsFrom[PosIndex];
 		transform.position=v;
