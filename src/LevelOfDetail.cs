@@ -33,7 +33,7 @@ public class LevelOfDetail : MonoBehaviour {
 			foreach (Transform t in myTransforms) {
 		   		// Only transforms with a MeshFilter are kept, so an empty grouping parent is skipped.
 		   		if (t != null && t.GetComponent(typeof(MeshFilter)) != null) {
-					MeshTransform.Add(t as Transform);
+					MeshTransform.Add(t);
 					MeshList.Add((t.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
 				}
 			}

@@ -511,7 +511,7 @@ public class MissionControl : MonoBehaviour {
 		Debug.Log ("DISPLAY TEXT Checkpoint " + i.ToString() + "/" + Checkpoints.Length);
 		// The message lasts 2 s plus 1 s for every 25 characters. For example, a 60-character text
 		// shows for 4 s.
-		MessageTime = GameTime + (2 + ((int)Text.Length/25));
+		MessageTime = GameTime + (2 + (Text.Length/25));
 		MissionDescription = string.Empty;
 		if (i>0) MissionDescription = i.ToString() + "/" + Checkpoints.Length.ToString() + "\n";
 		MissionDescription = MissionDescription + Text;
@@ -755,7 +755,7 @@ public class MissionControl : MonoBehaviour {
 		PlayerPos = new Vector3(x, y, z);
 		// This is the speed in units per second from the per-frame position change. The first call
 		// measures from the origin, because PlayerPos starts at zero.
-		PlayerSpeed = (float)(Vector3.Magnitude(OldPlayerPos - PlayerPos) / Time.deltaTime);
+		PlayerSpeed = Vector3.Magnitude(OldPlayerPos - PlayerPos) / Time.deltaTime;
 		// The briefing is hidden once the player drives at BriefingOffSpeed after the first
 		// second. Setting MessageTime to GameTime clears it at once.
 		if (IsBriefingVisible == true)
@@ -883,9 +883,6 @@ public class MissionControl : MonoBehaviour {
 	 *****************************************************************/
 	
 	void Update () {
-		// Total time - since load
-		System.TimeSpan t = System.DateTime.Now - StartTime;
-		
 		// Game time + menus
 		if (MenuIndex != 1) GameTimeFloat += Time.deltaTime;
 
@@ -999,7 +996,7 @@ public class MissionControl : MonoBehaviour {
 			// The result is a compass angle of the target relative to the camera's yaw, folded
 			// into roughly -180..180. For example, a raw value of 270 stays 270 and becomes 90
 			// after subtracting 180.
-			TargetAngle = (float)(Math.Atan2((float)(PlayerPos.z - TargetPos.z), (float)(PlayerPos.x - TargetPos.x)) * 180 / Math.PI) + MainCameraObject.transform.eulerAngles.y - 90;
+			TargetAngle = (float)(Math.Atan2(PlayerPos.z - TargetPos.z, PlayerPos.x - TargetPos.x) * 180 / Math.PI) + MainCameraObject.transform.eulerAngles.y - 90;
 			if (TargetAngle > 360) TargetAngle = TargetAngle - 360;
 			if (TargetAngle < 0) TargetAngle = TargetAngle + 360;
 			TargetAngle = TargetAngle - 180;
@@ -1067,7 +1064,7 @@ public class MissionControl : MonoBehaviour {
 			else 
 			{
 				MissionDescription = name;
-				MessageTime = GameTime + 2 + (int)(MissionDescription.Length / 20);
+				MessageTime = GameTime + 2 + MissionDescription.Length / 20;
 			}
 			name = "_Main";
 		}

@@ -22,10 +22,9 @@ public class RoadDriver : MonoBehaviour {
 		
 		Debug.Log(WorldRoadManager.PointsFrom.Count);
 		// Integer Range excludes its max, so every point can be picked; an empty list throws here.
-		PosIndex=(int)Random.Range(0,WorldRoadManager.PointsFrom.Count);
+		PosIndex=Random.Range(0,WorldRoadManager.PointsFrom.Count);
 		
-		Vector3 v=WorldRoadManager.PointsFrom[PosIndex];
-		transform.position=v;
+		transform.position=WorldRoadManager.PointsFrom[PosIndex];
 		Debug.Log("Position set!!!!!");
 	}
 	

@@ -49,7 +49,6 @@ public class RoadManager : MonoBehaviour {
 	public void StartManager () {
 	
 	
-		float StartTimer=Time.timeSinceLevelLoad;
 		int Points=0;
 		string FileName="rp";
 		Debug.Log("->> Start World Roads: "+PointsFrom.Count+" FN='"+FileName+"'");
