@@ -1316,12 +1316,12 @@ public class MissionControl : MonoBehaviour {
 				}
 				if ((CopCar.EnemyCount>0)&&(CopCar.Cars.Count>0))
 				{
-					string Cnt = "Enemy health: ";
+					string EnemyHealthText = "Enemy health: ";
 					for (int i=0;i<CopCar.Cars.Count;i++)
 					{
-						if (CopCar.Cars[i].EnemyMode > 0) Cnt = Cnt + CopCar.Cars[i].Health.ToString("0") + "% ";
+						if (CopCar.Cars[i].EnemyMode > 0) EnemyHealthText = EnemyHealthText + CopCar.Cars[i].Health.ToString("0") + "% ";
 					}
-					GUI.Label(new Rect(3, y, 500, 100), Cnt, BigTextStyle);
+					GUI.Label(new Rect(3, y, 500, 100), EnemyHealthText, BigTextStyle);
 					y = y + FontOffset;
 				}
 			}

@@ -237,11 +237,11 @@ namespace EVP
 
             // Screen height in cm, from inches via dpi times 2.54. If Screen.dpi reports 0, the
             // float division gives infinity, which also counts as a large screen.
-            float sizepouces = (float)Screen.height / Screen.dpi * 2.54f;
+            float heightCm = (float)Screen.height / Screen.dpi * 2.54f;
 
             // On screens taller than 9 cm the right-hand column shrinks from 25% to 16% of the
             // screen height.
-            if (sizepouces > 9.0f)
+            if (heightCm > 9.0f)
             {
                 BigSizeX = 0.16f;
                 BigSizeY = 0.16f;
