@@ -1,4 +1,4 @@
-// Jobs 1 to 6: mission start, checkpoints, results, HUD and menus, cameras, ads.
+// Mission start, checkpoints, results, HUD and menus, cameras, ads.
 using System;
 using System.IO;
 using EVP;

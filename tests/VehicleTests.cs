@@ -1,4 +1,4 @@
-// Jobs 7 to 9: vehicle input, the player's position and heading, collisions.
+// Vehicle input, the player's position and heading, collisions.
 using System;
 using EVP;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 10 to 13: the level's moving parts, the road driver, police and enemies, the world editor.
+// The level's moving parts, the road driver, police and enemies, the world editor.
 using System;
 using System.IO;
 using System.Linq;
