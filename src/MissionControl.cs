@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using System;			// DateTime
+using System;			// Math
 
 using EVP;				// Advanced Vehicle Physics
 
@@ -99,7 +99,6 @@ public class MissionControl : MonoBehaviour {
 		GameTimeFloat = 0;
 		CurrentCheckpoint = 0;
 		
-		StartTime = System.DateTime.Now;
 		if (TimeLimit > 0.0f) IsTimeLimited = 1;
 
 		LastMission = PlayerPrefs.GetInt ("LastMission", 0);
@@ -832,8 +831,6 @@ public class MissionControl : MonoBehaviour {
 	public GUIStyle MenuButtonStyle;
 	public GUIStyle CenteredLabelStyle;
 	public Font[]	GuiFontSize;
-	
-	System.DateTime StartTime;
 	
 	public float	TimeLimit;
 	public int		DebugMode		= 0;
